@@ -95,6 +95,51 @@ namespace DeviceInfo
     }
 
     /// <summary>
+    /// One digital tuner: its BDA source and receiver filters with their device paths, the broadcast
+    /// type (a TVSourceType value) and the digital radio sources found.
+    /// </summary>
+    public struct DigitalDevInfo
+    {
+        public string SourceFilter;
+        public string SourcePath;
+        public string ReceiverFilter;
+        public string ReceiverPath;
+        public int SourceType;
+        /// <summary>DAB radio source available</summary>
+        public bool DAB;
+        /// <summary>digital FM radio source available</summary>
+        public bool DFM;
+    }
+
+    /// <summary>
+    /// One analog tuner: the names and device paths of its filters, and the inputs and modes it
+    /// supports.
+    /// </summary>
+    public struct AnalogDevInfo
+    {
+        public string TVAudioFilter;
+        public string TVAudioPath;
+        public string CrossbarFilter;
+        public string CrossbarPath;
+        public string TVTunerFilter;
+        public string TVTunerPath;
+        public string CaptureFilter;
+        public string CapturePath;
+        public string AudioCapture;
+        public string AudioCapturePath;
+        public string CompressorFilter;
+        public string CompressorPath;
+        public bool FM;
+        public bool MultiLanguage;
+        public bool Composite;
+        public bool SPDIF;
+        public bool SVideo;
+        public bool Ypbpr;
+        public bool SerialDigital;
+        public bool MIC;
+    }
+
+    /// <summary>
     /// All three fields are plain strings with no check for empty or duplicate values.
     /// </summary>
     public struct DevCustomDef

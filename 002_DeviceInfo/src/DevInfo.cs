@@ -9,6 +9,7 @@ using System.Runtime.InteropServices.ComTypes;
 using DirectShowLib;
 using DirectShowLib.BDA;
 using TalviVel;
+using INIFile;
 
 namespace DeviceInfo
 {
@@ -351,11 +352,11 @@ namespace DeviceInfo
                         {
                             if (DigitalTunerCount + AnalogTunerCount > 1)
                             {
-                                Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_MASTER;
+                                Info[i].Model = (Int32)DeviceModel.dmHybrid;
                             }
                             else if (DigitalTunerCount + AnalogTunerCount == 1)
                             {
-                                Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_SINGLE;
+                                Info[i].Model = (Int32)DeviceModel.dmSingle;
                             }
                         }
                         else
@@ -371,11 +372,11 @@ namespace DeviceInfo
                             {
                                 if (DigitalTunerCount + AnalogTunerCount > 1)
                                 {
-                                    Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_MASTER;
+                                    Info[i].Model = (Int32)DeviceModel.dmHybrid;
                                 }
                                 else if (DigitalTunerCount + AnalogTunerCount == 1)
                                 {
-                                    Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_SINGLE;
+                                    Info[i].Model = (Int32)DeviceModel.dmSingle;
                                 }
                                 ResetKWInfo = true;
                             }
@@ -492,15 +493,15 @@ namespace DeviceInfo
                         // SINGLE.
                         if (DigitalTunerCount > 1 || AnalogTunerCount > 1)
                         {
-                            Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_HYBRID_MASTER;
+                            Info[i].Model = (Int32)DeviceModel.dmMultiple;
                         }
                         else if (DigitalTunerCount + AnalogTunerCount > 1)
                         {
-                            Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_MASTER;
+                            Info[i].Model = (Int32)DeviceModel.dmHybrid;
                         }
                         else if (DigitalTunerCount + AnalogTunerCount == 1)
                         {
-                            Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_SINGLE;
+                            Info[i].Model = (Int32)DeviceModel.dmSingle;
                         }
 
                         Info[i].LineIn = false;
@@ -707,11 +708,11 @@ namespace DeviceInfo
                     {
                         if (DigitalTunerCount + AnalogTunerCount > 1)
                         {
-                            Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_MASTER;
+                            Info[i].Model = (Int32)DeviceModel.dmHybrid;
                         }
                         else if (DigitalTunerCount + AnalogTunerCount == 1)
                         {
-                            Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_SINGLE;
+                            Info[i].Model = (Int32)DeviceModel.dmSingle;
                         }
                     }
                     else
@@ -724,11 +725,11 @@ namespace DeviceInfo
                         {
                             if (DigitalTunerCount + AnalogTunerCount > 1)
                             {
-                                Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_MASTER;
+                                Info[i].Model = (Int32)DeviceModel.dmHybrid;
                             }
                             else if (DigitalTunerCount + AnalogTunerCount == 1)
                             {
-                                Info[i].Model = (Int32)DEVICEMODEL.DEVICEMODEL_SINGLE;
+                                Info[i].Model = (Int32)DeviceModel.dmSingle;
                             }
                         }
                     }
@@ -789,9 +790,9 @@ namespace DeviceInfo
         }
 
         /// <summary>
-        /// If the saved CurrentDevice is among the detected IDs, DeviceID and DevicePath are cut
-        /// down to that single entry and TotalDeviceCount becomes 1. With a single detected device,
-        /// or no match, the lists stay as they are. bOEMID is not trimmed.
+        /// If the saved CurrentDevice is among the detected IDs, DeviceID, DevicePath and bOEMID are
+        /// cut down to that single entry and TotalDeviceCount becomes 1. With a single detected
+        /// device, or no match, the lists stay as they are.
         /// </summary>
         private void checkDetectDevice()
         {
@@ -802,6 +803,7 @@ namespace DeviceInfo
             int total_OEMDev = bOEMID.Count;
             String CurrentDeviceID = "";
             String CurrentDevicePath = "";
+            Boolean CurrentOEMDev = false;
             Boolean Finded = false;
             // The key is opened writable but only read. A missing key leaves the device list
             // untouched.
@@ -814,6 +816,7 @@ namespace DeviceInfo
                         if (detectDevice == CurrentDeviceID) {
                             Finded = true;
                             CurrentDevicePath = DevicePath[i];
+                            CurrentOEMDev = bOEMID[i];
                             break;
                         }
                     }
@@ -828,6 +831,11 @@ namespace DeviceInfo
                             DevicePath.Clear();
                             DevicePath.Add(CurrentDevicePath);
                             total_devicepath = DevicePath.Count;
+                        }
+                        if (total_OEMDev > 1) {
+                            bOEMID.Clear();
+                            bOEMID.Add(CurrentOEMDev);
+                            total_OEMDev = bOEMID.Count;
                         }
                     }
                 }
@@ -1072,14 +1080,14 @@ namespace DeviceInfo
                     if (DidNotListedAlready)
                     {
                         // BDA sources count only when they resolve to a broadcast type other than
-                        // stNoUsed. This can build a filter graph for the device.
+                        // stUnknow. This can build a filter graph for the device.
                         if (FilterGategory == FilterCategory.BDASourceFiltersCategory)
                         {
                             // Substring(12) strips a fixed 12-character prefix from the device
                             // path. CreateFilter(category, name, path) compares against the same
                             // 12-character cut, so both places must cut the same length or the
                             // source filter will not be found.
-                            if (checkTunerSourceType(device.Name, device.DevicePath.Substring(12)) != (Int32)TVSourceType.stNoUsed)
+                            if (checkTunerSourceType(device.Name, device.DevicePath.Substring(12)) != (Int32)TVSourceType.stUnknow)
                             {
                                 DeviceID.Add(detectID);
 
@@ -1633,7 +1641,12 @@ namespace DeviceInfo
                 Marshal.ReleaseComObject(TemporaryFilter);
                 TemporaryFilter = null;
             }
-            Marshal.ReleaseComObject(graphBuilder2);
+            // Only a COM graph holds a reference to release; a managed graph (DirectShow's
+            // stand-in under Mono) is left to the garbage collector.
+            if (Marshal.IsComObject(graphBuilder2))
+            {
+                Marshal.ReleaseComObject(graphBuilder2);
+            }
             graphBuilder2 = null;
         }
 
@@ -2655,10 +2668,10 @@ namespace DeviceInfo
 
             SourcePin = DsFindPin.ByDirection(SourceFilter, PinDirection.Input, 0);
 
-            // Result starts at 0 and is compared with stNoUsed, so these probes run only while
-            // stNoUsed equals 0. The first provider that connects fixes the type, and its filter
+            // Result starts at stUnknow (0), so each probe runs only while no type has been found.
+            // The first provider that connects fixes the type, and its filter
             // stays in the graph until the removal at the end.
-            if (Result == (Int32)TVSourceType.stNoUsed)
+            if (Result == (Int32)TVSourceType.stUnknow)
             {
                 SourceGategory = FilterCategory.BDANetworkProvidersCategory;
                 ProviderFilter = "Microsoft DVBT Network Provider";
@@ -2688,7 +2701,7 @@ namespace DeviceInfo
                 }
             }
 
-            if (Result == (Int32)TVSourceType.stNoUsed)
+            if (Result == (Int32)TVSourceType.stUnknow)
             {
                 SourceGategory = FilterCategory.BDANetworkProvidersCategory;
                 ProviderFilter = "Microsoft ATSC Network Provider";
@@ -2716,7 +2729,7 @@ namespace DeviceInfo
                 }
             }
 
-            if (Result == (Int32)TVSourceType.stNoUsed)
+            if (Result == (Int32)TVSourceType.stUnknow)
             {
                 SourceGategory = FilterCategory.BDANetworkProvidersCategory;
                 ProviderFilter = "Microsoft DVBS Network Provider";
@@ -2746,7 +2759,7 @@ namespace DeviceInfo
                 }
             }
 
-            if (Result == (Int32)TVSourceType.stNoUsed)
+            if (Result == (Int32)TVSourceType.stUnknow)
             {
                 SourceGategory = FilterCategory.BDANetworkProvidersCategory;
                 ProviderFilter = "Microsoft DVBC Network Provider";
