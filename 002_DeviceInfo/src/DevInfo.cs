@@ -346,7 +346,7 @@ namespace DeviceInfo
                         }
 
                         // Model falls back to the tuner count when the key is missing. A total
-                        // above 1 gives MASTER and exactly 1 gives SINGLE; with 0 tuners, Model
+                        // above 1 gives dmHybrid and exactly 1 gives dmSingle; with 0 tuners, Model
                         // keeps whatever value Info[i] already held.
                         if (!getKWInfo(Info[i].ID, "", "Model", ref result))
                         {
@@ -489,8 +489,8 @@ namespace DeviceInfo
 
 
                         // During re-detect, Model comes from the counts alone. Any count above 1
-                        // gives HYBRID_MASTER, 1 + 1 gives MASTER, and a single tuner gives
-                        // SINGLE.
+                        // gives dmMultiple, 1 + 1 gives dmHybrid, and a single tuner gives
+                        // dmSingle.
                         if (DigitalTunerCount > 1 || AnalogTunerCount > 1)
                         {
                             Info[i].Model = (Int32)DeviceModel.dmMultiple;
