@@ -69,7 +69,8 @@ namespace INIFile
         /// <summary>The index of the key's line in the section that starts at header, or -1.</summary>
         internal int FindKey(int header, string key)
         {
-            for (int i = header + 1; i < SectionEnd(header); i++)
+            int end = SectionEnd(header);
+            for (int i = header + 1; i < end; i++)
             {
                 if (string.Equals(KeyName(Lines[i]), key, StringComparison.OrdinalIgnoreCase))
                 {
