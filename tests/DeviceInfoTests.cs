@@ -93,6 +93,25 @@ namespace TVCapture.Tests
         }
 
         [Fact]
+        public void OemDevicesReadTheirOwnEntriesAfterOtherDevices()
+        {
+            Write("devices.txt", Providers +
+                "BDASourceFiltersCategory|Stick BDA Tuner|" + Usb + "0bda&pid_2838#6&3c4d&0&1" + Capture + "|DVBT\n" +
+                "BDAReceiverComponentsCategory|Stick BDA Receiver|" + Usb + "0bda&pid_2838#6&3c4d&0&1" + Capture + "|DVBT\n" +
+                Hybrid +
+                "AMKSCrossbar|Lower Crossbar|" + Usb + "0bda&pid_2839#6&3c4d&0&2" + Capture + "|Video_Composite\n" +
+                "AMKSCrossbar|Nameless Crossbar|" + Usb + "0bda&pid_2840#6&3c4d&0&3" + Capture + "|Video_Composite\n");
+            Write("OEMDev.res", "[0BDA,2838]\nName=OEM Tuner\nSourceType0=6\n[0bda,2839]\nName=Lower Stick\n[0BDA,2840]\nType=Grabber\n");
+
+            DevInformation[] info = Detect();
+
+            Assert.Equal(new[] { "eb1a,2861", "0bda,2839", "0bda,2840", "0bda,2838" }, info.Select(device => device.ID));
+            Assert.Equal("Lower Stick", info[1].DevName);
+            Assert.Equal("No Device", info[2].DevName);
+            Assert.Equal((int)TVSourceType.stDVBC, Assert.Single(info[3].DigitalInfo).SourceType);
+        }
+
+        [Fact]
         public void SavedCurrentDeviceNarrowsTheListWithItsOemFlag()
         {
             Write("devices.txt", Hybrid + "AMKSCrossbar|Stick Crossbar|" + Usb + "0bda&pid_2838#6&3c4d&0&1" + Capture + "|Video_Composite\n");

@@ -113,6 +113,12 @@ namespace DeviceInfo
             {
                 Info[i].ID = DeviceID[i];
 
+                // Counts and the re-detect flag start afresh for each device, so a step that is
+                // skipped leaves no value of the previous device behind.
+                DigitalTunerCount = 0;
+                AnalogTunerCount = 0;
+                Re_Detect = DetectFlag;
+
                 String result = string.Empty;
 
                 // bOEMID[i] selects the cache file. False means Device.res is used and may be
@@ -1206,9 +1212,9 @@ namespace DeviceInfo
             String sys = string.Empty;
 
             // bOEMDev is reset on every call and then set only when the ID was accepted through
-            // the OEM list. checkDeviceID reads it immediately after this call to fill bOEMID, and
-            // getDigitalInfo and getAnalogInfo read it later. In every case it holds the outcome
-            // of the most recent getFilterID call.
+            // the OEM list. checkDeviceID reads it immediately after this call to fill bOEMID, the
+            // per-device flags that getDigitalInfo and getAnalogInfo read. It holds the outcome of
+            // the most recent getFilterID call.
             bOEMDev = false;
 
             int Pos;
@@ -1699,7 +1705,7 @@ namespace DeviceInfo
 
                 // Non-OEM devices need both SourceType and DigitalAudio keys in Device.res for
                 // this tuner. A missing key or an unparseable SourceType forces a re-detect.
-                if (!bOEMDev)
+                if (!bOEMID[DeviceID.IndexOf(DevID)])
                 {
                     if (!getKWInfo(DevID, i.ToString(), "SourceType", ref result))
                     {
@@ -1942,7 +1948,7 @@ namespace DeviceInfo
                     String result = string.Empty;
                     String result2 = string.Empty;
 
-                    if (!bOEMDev)//onboard
+                    if (!bOEMID[DeviceID.IndexOf(DevID)])//onboard
                     {
                         if (!getKWInfo(DevID, i.ToString(), "Support", ref result))
                         {
@@ -3165,8 +3171,8 @@ namespace DeviceInfo
         }
 
         /// <summary>
-        /// This mirrors getKWInfo but reads OEMDev.res from the AppData folder. Nothing in this
-        /// class writes that file.
+        /// This mirrors getKWInfo but reads OEMDev.res from the AppData folder, and matches the
+        /// section in any case, as checkOEMID does. Nothing in this class writes that file.
         /// </summary>
         private Boolean getOEMInfo(String devID, String i, String Item, ref String result)
         {
@@ -3184,7 +3190,7 @@ namespace DeviceInfo
             {
                 foreach (String str in Sections)
                 {
-                    if (str == id)
+                    if (str.ToUpper() == id)
                     {
                         found = true;
                         break;
