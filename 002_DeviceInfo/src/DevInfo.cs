@@ -57,7 +57,7 @@ namespace DeviceInfo
         public static void OutputString(String errorMsg)
         {
 
-            errorMsg = "DevInfo : " + errorMsg + Environment.NewLine;
+            errorMsg = "DevInfo : " + errorMsg + Environment.NewLine + "\0";
             OutputDebugString(errorMsg.ToCharArray());
         }
         private List<string> DeviceID = new List<string>();
@@ -816,6 +816,7 @@ namespace DeviceInfo
             RegistryKey Mykey = Registry.CurrentUser.OpenSubKey(RegKey, true);
             if (Mykey != null) {
                 CurrentDeviceID = Convert.ToString(Mykey.GetValue("CurrentDevice"));
+                Mykey.Close();
                 if (CurrentDeviceID != "") {
                     for (int i = 0; i < DeviceID.Count; i++) {
                         String detectDevice = DeviceID[i];
@@ -2285,6 +2286,11 @@ namespace DeviceInfo
                                     }
                                 }
                             }
+                            graphBuilder.RemoveFilter(tvTunerFilter);
+                            graphBuilder.RemoveFilter(tvAudioFilter);
+                            graphBuilder.RemoveFilter(crossbarFilter);
+                            mediaControl = null;
+                            graphBuilder = null;
                             // In the wizard, probe results are not written back from here. Outside
                             // the wizard, every analog re-detect schedules a cache rewrite.
                             if (!isWizard)
@@ -2338,7 +2344,7 @@ namespace DeviceInfo
             tuningSpace.put_FriendlyName("DVBS TuningSpace");
             tuningSpace.put__NetworkType(typeof(DVBSNetworkProvider).GUID);
             ((IDVBSTuningSpace)tuningSpace).put_SystemType(DVBSystemType.Satellite);
-            locator = (ILocator)new DVBTLocator();
+            locator = (ILocator)new DVBSLocator();
             locator.put_CarrierFrequency(-1);
             locator.put_InnerFEC(FECMethod.MethodNotSet);
             locator.put_InnerFECRate(BinaryConvolutionCodeRate.RateNotSet);

@@ -127,6 +127,10 @@ namespace DirectShowLib.BDA
     {
     }
 
+    public class DVBSLocator : Locator
+    {
+    }
+
     public class DVBCLocator : Locator
     {
     }

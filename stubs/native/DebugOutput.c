@@ -1,14 +1,9 @@
 /* Stand-in for KERNEL32.DLL's OutputDebugString, which Linux lacks; DeviceInfo.dll.config maps
-   the entry here. Mono passes the text as bytes with no closing NUL, and the text always ends
-   with a newline, so it is written to standard error up to and including the first '\n'. */
+   the entry here. Mono passes the characters as bytes; the text ends with a NUL and is written as
+   it is to standard error. */
 #include <stdio.h>
 
 void OutputDebugString(const char *text)
 {
-    size_t length = 0;
-    while (text[length] != '\n')
-    {
-        length++;
-    }
-    fwrite(text, 1, length + 1, stderr);
+    fputs(text, stderr);
 }
