@@ -73,6 +73,7 @@ namespace IxroVo
             IntPtr buf = Marshal.StringToHGlobalAnsi(log);
             sbyte* pLog = (sbyte*)buf.ToPointer();
             OutputLogMessage(sev, pLog);
+            Marshal.FreeHGlobal(buf);
         }
     }
 }
