@@ -30,7 +30,7 @@ namespace TalviVel.GC
             {
                 // Native results pass through unchanged. -1 only marks the missing-device case
                 // here, and native code may also return it.
-                return Module1.su(analogTV);
+                return Module1.getRTMPStatus(analogTV);
             }
             return -1;
         }
@@ -46,7 +46,7 @@ namespace TalviVel.GC
             {
                 // Starts live preview on the native device. Returns -1 when no native object is
                 // attached.
-                return Module1.sw(analogTV);
+                return Module1.startPreview(analogTV);
             }
             return -1;
         }
@@ -60,7 +60,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.sx(analogTV);
+                return Module1.stopPreview(analogTV);
             }
             return -1;
         }
@@ -74,7 +74,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.sz(analogTV);
+                return Module1.stopCapture(analogTV);
             }
             return -1;
         }
@@ -90,7 +90,7 @@ namespace TalviVel.GC
             if (analogTV != null)
             {
                 // cmd goes to native code as a raw int, with no range check on this side.
-                return Module1.tb(analogTV, cmd);
+                return Module1.sendWMVCommandtoServer(analogTV, cmd);
             }
             return -1;
         }
@@ -106,7 +106,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.td(analogTV, enable);
+                return Module1.setCloseCaptionState(analogTV, enable);
             }
             return -1;
         }
@@ -121,7 +121,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tf(analogTV, enable);
+                return Module1.setTeletextState(analogTV, enable);
             }
             return -1;
         }
@@ -138,7 +138,7 @@ namespace TalviVel.GC
             {
                 // Both page overloads use the same native entry. This one passes the page alone,
                 // and the other adds a sub page.
-                return Module1.th(analogTV, page);
+                return Module1.setTeletextCurPage(analogTV, page);
             }
             return -1;
         }
@@ -155,7 +155,7 @@ namespace TalviVel.GC
             if (analogTV != null)
             {
                 // Selects a page and a sub page in one native call.
-                return Module1.th(analogTV, page, subPage);
+                return Module1.setTeletextCurPage(analogTV, page, subPage);
             }
             return -1;
         }
@@ -170,7 +170,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tj(analogTV, subPage);
+                return Module1.setTeletextCurSubPage(analogTV, subPage);
             }
             return -1;
         }
@@ -184,7 +184,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tl(analogTV);
+                return Module1.resetTeletextdata(analogTV);
             }
             return -1;
         }
@@ -198,7 +198,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tm(analogTV);
+                return Module1.selRedKey(analogTV);
             }
             return -1;
         }
@@ -212,7 +212,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tn(analogTV);
+                return Module1.selGreenKey(analogTV);
             }
             return -1;
         }
@@ -226,7 +226,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.to(analogTV);
+                return Module1.selBlueKey(analogTV);
             }
             return -1;
         }
@@ -240,7 +240,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tp(analogTV);
+                return Module1.selYellowKey(analogTV);
             }
             return -1;
         }
@@ -255,7 +255,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tr(analogTV, enable);
+                return Module1.setTeletextTransparentMode(analogTV, enable);
             }
             return -1;
         }
@@ -272,7 +272,7 @@ namespace TalviVel.GC
             {
                 // The enum travels as its numeric value, so AnalogInputType values must match the
                 // native codes: cable is 0 and antenna is 1.
-                return Module1.tu(analogTV, (int)tunerType);
+                return Module1.setTunerType(analogTV, (int)tunerType);
             }
             return -1;
         }
@@ -289,7 +289,7 @@ namespace TalviVel.GC
             {
                 // This native entry differs from the one used by setCountryCode, even though both
                 // take a country number.
-                return Module1.tw(analogTV, cNum);
+                return Module1._SetCountryCode(analogTV, cNum);
             }
             return -1;
         }
@@ -304,7 +304,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tx(analogTV, channelNum);
+                return Module1.setChannel(analogTV, channelNum);
             }
             return -1;
         }
@@ -319,7 +319,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.tz(analogTV, frequency);
+                return Module1.setFrequency(analogTV, frequency);
             }
             return -1;
         }
@@ -334,7 +334,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.ub(analogTV, keepRatio);
+                return Module1.setKeepRatio(analogTV, keepRatio);
             }
             return -1;
         }
@@ -352,7 +352,7 @@ namespace TalviVel.GC
             {
                 // Sets the video input and the audio source for YPbPr together. Both enums travel
                 // as raw ints.
-                return Module1.ud(analogTV, (int)sourceType, (int)audioSource);
+                return Module1.setVideoSource(analogTV, (int)sourceType, (int)audioSource);
             }
             return -1;
         }
@@ -367,7 +367,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.uf(analogTV, (int)audioSource);
+                return Module1.setYPbPrAudioSource(analogTV, (int)audioSource);
             }
             return -1;
         }
@@ -382,7 +382,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.uh(analogTV, (int)audioMode);
+                return Module1.setTVAudioMode(analogTV, (int)audioMode);
             }
             return -1;
         }
@@ -398,7 +398,7 @@ namespace TalviVel.GC
             if (analogTV != null)
             {
                 // Country code setter that uses a different native entry from _SetCountryCode.
-                return Module1.uk(analogTV, countryCode);
+                return Module1.setCountryCode(analogTV, countryCode);
             }
             return -1;
         }
@@ -415,7 +415,7 @@ namespace TalviVel.GC
             {
                 // VideoStandard values are bit flags, for example PAL_I is 0x100. Several names
                 // share one value.
-                return Module1.um(analogTV, (int)videoStandard);
+                return Module1.setVideoStandard(analogTV, (int)videoStandard);
             }
             return -1;
         }
@@ -428,7 +428,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.uo(analogTV, (int)cvFilter, (int)vrType);
+                return Module1.changeVideoFilter(analogTV, (int)cvFilter, (int)vrType);
             }
             return -1;
         }
@@ -443,7 +443,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.up(analogTV, (int)vrType);
+                return Module1.setVRType(analogTV, (int)vrType);
             }
             return -1;
         }
@@ -458,7 +458,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.uw(analogTV, brightnessVal);
+                return Module1.setBrightness(analogTV, brightnessVal);
             }
             return -1;
         }
@@ -473,7 +473,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.uz(analogTV, contrastVal);
+                return Module1.setContrast(analogTV, contrastVal);
             }
             return -1;
         }
@@ -488,7 +488,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.vc(analogTV, hueVal);
+                return Module1.setHue(analogTV, hueVal);
             }
             return -1;
         }
@@ -503,7 +503,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.vf(analogTV, saturationVal);
+                return Module1.setSaturation(analogTV, saturationVal);
             }
             return -1;
         }
@@ -518,7 +518,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.vi(analogTV, sharpnessVal);
+                return Module1.setSharpness(analogTV, sharpnessVal);
             }
             return -1;
         }
@@ -535,7 +535,7 @@ namespace TalviVel.GC
             {
                 // Volume runs from GC_VOLUME_MIN (-10000) to GC_VOLUME_MAX (0), where 0 is
                 // loudest. No clamping happens here.
-                return Module1.vx(analogTV, volume);
+                return Module1.setVolume(analogTV, volume);
             }
             return -1;
         }
@@ -550,7 +550,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.vz(analogTV, isMute);
+                return Module1.setMute(analogTV, isMute);
             }
             return -1;
         }
@@ -567,7 +567,7 @@ namespace TalviVel.GC
             {
                 // Balance runs from -10000 to 10000 (0x2710) according to ConstDef. The value is
                 // not checked here.
-                return Module1.wb(analogTV, balance);
+                return Module1.setBalance(analogTV, balance);
             }
             return -1;
         }
@@ -581,7 +581,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.wg(analogTV);
+                return Module1.refleshVideoWindow(analogTV);
             }
             return -1;
         }
@@ -601,7 +601,7 @@ namespace TalviVel.GC
             {
                 // The native call takes its arguments in the order top, bottom, left, right, not
                 // left/top/right/bottom.
-                return Module1.wh(analogTV, top, buttom, left, right);
+                return Module1.adjustVideoPos(analogTV, top, buttom, left, right);
             }
             return -1;
         }
@@ -615,7 +615,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.wi(analogTV);
+                return Module1.rebuildAudioDisplayLayer(analogTV);
             }
             return -1;
         }
@@ -633,7 +633,7 @@ namespace TalviVel.GC
                 // The window handle goes to native code as a raw pointer. It must stay valid while
                 // the time-shift preview runs.
                 void* window = handle.ToPointer();
-                return Module1.wk(this.mpAnalogTV, window);
+                return Module1.startTSPreview(this.mpAnalogTV, window);
             }
             return -1;
         }
@@ -649,7 +649,7 @@ namespace TalviVel.GC
             if (analogTV != null)
             {
                 // keepFile is passed on unchanged when time-shift playback stops.
-                return Module1.wl(analogTV, keepFile);
+                return Module1.stopTS(analogTV, keepFile);
             }
             return -1;
         }
@@ -664,7 +664,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.wm(analogTV, isMute);
+                return Module1.setTSMute(analogTV, isMute);
             }
             return -1;
         }
@@ -679,7 +679,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.wo(analogTV, volume);
+                return Module1.setTSVolume(analogTV, volume);
             }
             return -1;
         }
@@ -695,7 +695,7 @@ namespace TalviVel.GC
             if (analogTV != null)
             {
                 // pos is passed as an int with no range check on this side.
-                return Module1.wq(analogTV, pos);
+                return Module1.setCurrentPosition(analogTV, pos);
             }
             return -1;
         }
@@ -709,7 +709,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.ws(analogTV);
+                return Module1.playTS(analogTV);
             }
             return -1;
         }
@@ -723,7 +723,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.wt(analogTV);
+                return Module1.pauseTS(analogTV);
             }
             return -1;
         }
@@ -738,7 +738,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.wu(analogTV, keepRatio);
+                return Module1.setTSKeepRatio(analogTV, keepRatio);
             }
             return -1;
         }
@@ -752,7 +752,7 @@ namespace TalviVel.GC
             global::TalviVel.AnalogTV* analogTV = this.mpAnalogTV;
             if (analogTV != null)
             {
-                return Module1.ww(analogTV);
+                return Module1.refleshTSVideoWindow(analogTV);
             }
             return -1;
         }

@@ -30,7 +30,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xb(playback, top, buttom, left, right);
+                return Module1.adjustVideoPos(playback, top, buttom, left, right);
             }
             return -1;
         }
@@ -47,7 +47,7 @@ namespace TalviVel.GC
             {
                 void* window = handle.ToPointer();
                 // accelerationType is a raw int, and the handle becomes the video window pointer.
-                return Module1.xc(this.mpFilePlayback, accelerationType, window);
+                return Module1.init(this.mpFilePlayback, accelerationType, window);
             }
             return -1;
         }
@@ -64,7 +64,7 @@ namespace TalviVel.GC
                 // The handle is reinterpreted as a COM IUnknown pointer, so the caller must pass
                 // an interface pointer, not a window handle.
                 IUnknown* unknown = (IUnknown*)handle.ToPointer();
-                return Module1.xc(this.mpFilePlayback, unknown);
+                return Module1.init(this.mpFilePlayback, unknown);
             }
             return -1;
         }
@@ -79,7 +79,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xe(playback, isMute);
+                return Module1.setMute(playback, isMute);
             }
             return -1;
         }
@@ -94,7 +94,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xg(playback, volume);
+                return Module1.setVolume(playback, volume);
             }
             return -1;
         }
@@ -109,7 +109,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xi(playback, balance);
+                return Module1.setBalance(playback, balance);
             }
             return -1;
         }
@@ -125,7 +125,7 @@ namespace TalviVel.GC
             if (playback != null)
             {
                 // The rate is a double passed unchanged to native code.
-                return Module1.xk(playback, rate);
+                return Module1.setPlayRate(playback, rate);
             }
             return -1;
         }
@@ -139,7 +139,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xm(playback);
+                return Module1.play(playback);
             }
             return -1;
         }
@@ -153,7 +153,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xn(playback);
+                return Module1.pause(playback);
             }
             return -1;
         }
@@ -167,7 +167,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xo(playback);
+                return Module1.stop(playback);
             }
             return -1;
         }
@@ -182,7 +182,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xp(playback, position);
+                return Module1.setPosition(playback, position);
             }
             return -1;
         }
@@ -197,7 +197,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xs(playback, keepRatio);
+                return Module1.setKeepRatio(playback, keepRatio);
             }
             return -1;
         }
@@ -211,7 +211,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xu(playback);
+                return Module1.refleshVideoWindow(playback);
             }
             return -1;
         }
@@ -226,7 +226,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xv(playback, Index);
+                return Module1.setTSChannel(playback, Index);
             }
             return -1;
         }
@@ -241,7 +241,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.xz(playback, status);
+                return Module1.setSubtitleStatus(playback, status);
             }
             return -1;
         }
@@ -256,7 +256,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.yc(playback, rIndex);
+                return Module1.setSubtitleIndex(playback, rIndex);
             }
             return -1;
         }
@@ -274,7 +274,7 @@ namespace TalviVel.GC
             {
                 // CHIndex selects the channel and AIndex selects the audio track. Both are passed
                 // unchecked.
-                return Module1.yf(playback, CHIndex, AIndex);
+                return Module1.setAudio(playback, CHIndex, AIndex);
             }
             return -1;
         }
@@ -288,7 +288,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.yg(playback);
+                return Module1.startClosedCaption(playback);
             }
             return -1;
         }
@@ -302,7 +302,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.yh(playback);
+                return Module1.stopClosedCaption(playback);
             }
             return -1;
         }
@@ -316,7 +316,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.yi(playback);
+                return Module1.ChangeMPEG2Decoder(playback);
             }
             return -1;
         }
@@ -330,7 +330,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.yj(playback);
+                return Module1.ChangeH264Decoder(playback);
             }
             return -1;
         }
@@ -344,7 +344,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (playback != null)
             {
-                return Module1.yk(playback);
+                return Module1.reLoadClient(playback);
             }
             return -1;
         }
@@ -360,7 +360,7 @@ namespace TalviVel.GC
             if (playback != null)
             {
                 // For the L/R mode, balance limits are in Playback.ConstDef.
-                return Module1.ym(playback, curLR);
+                return Module1.setLRmode(playback, curLR);
             }
             return -1;
         }
@@ -375,7 +375,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (null != playback)
             {
-                Module1.yr(playback, cmd);
+                Module1.sendTSCommandtoServer(playback, cmd);
                 return -1;
             }
             return -1;
@@ -391,7 +391,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (null != playback)
             {
-                Module1.yu(playback, cmd);
+                Module1.sendWMVCommandtoServer(playback, cmd);
                 return -1;
             }
             return -1;
@@ -407,7 +407,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (null != playback)
             {
-                Module1.yw(playback, iType);
+                Module1.SetCaptureSourceType(playback, iType);
                 return -1;
             }
             return -1;
@@ -423,7 +423,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (null != playback)
             {
-                Module1.yx(playback, bCapture);
+                Module1.StartCaptureSourceForPS(playback, bCapture);
                 return -1;
             }
             return -1;
@@ -439,7 +439,7 @@ namespace TalviVel.GC
             global::TalviVel.FilePlayback* playback = this.mpFilePlayback;
             if (null != playback)
             {
-                Module1.yy(playback, bCapture);
+                Module1.StartCaptureSourceForTS(playback, bCapture);
                 return -1;
             }
             return -1;
