@@ -65,7 +65,7 @@ namespace FenriRix
             // pointer keeps the same object from being deleted twice.
             if (m_pConfigReaderExport != null)
             {
-                delete((void*)m_pConfigReaderExport);
+                delete(m_pConfigReaderExport);
                 m_pConfigReaderExport = null;
             }
         }
@@ -79,20 +79,18 @@ namespace FenriRix
         /// </summary>
         static public CTCConfigReaderNet CreateInstance()
         {
-            CTCConfigReaderNet config;
             unsafe 
             {
                 CTCConfigReaderWin_Export * pConfigReaderExport = CreateConfigReader_Export();
                 if (null == pConfigReaderExport)
                 {
-                    config = null;
+                    return null;
                 }
                 else
                 {
-                    config = new CTCConfigReaderNet(pConfigReaderExport);
+                    return new CTCConfigReaderNet(pConfigReaderExport);
                 }
             }
-            return config;
             
         }
 

@@ -25,8 +25,7 @@ namespace IxroVo
         { 
             get 
             {
-                string strPath = Directory.GetParent(Application.ExecutablePath).FullName;
-                return strPath;
+                return Directory.GetParent(Application.ExecutablePath).FullName;
             }
         }
 
@@ -36,14 +35,11 @@ namespace IxroVo
         /// </summary>
         public static unsafe string ConvertString(sbyte* pStr)
         {
-            byte[] bs = null;
-            uint len = 0;
-
             // Get length of buffer
-            len = strlen(pStr);
+            uint len = strlen(pStr);
 
             // Copy bytes to array
-            bs = new byte[len];
+            byte[] bs = new byte[len];
 
             // len counts bytes, not characters, so multi-byte UTF-8 sequences are copied whole and
             // decoded together.
@@ -53,8 +49,7 @@ namespace IxroVo
             }
 
             // Convert UTF8 string to .Net string
-            string str = Encoding.UTF8.GetString(bs);
-            return str;
+            return Encoding.UTF8.GetString(bs);
         }
 
         /// <summary>
@@ -62,8 +57,7 @@ namespace IxroVo
         /// </summary>
         public static unsafe string ConvertWString(char* pStr)
         {
-            string strMarshal = new string(pStr);
-            return strMarshal;
+            return new string(pStr);
         }
 
         public static unsafe void OutputLog(int sev, string log)
@@ -71,8 +65,7 @@ namespace IxroVo
             // Converts to the ANSI code page, so characters outside it may be replaced before they
             // reach the native logger.
             IntPtr buf = Marshal.StringToHGlobalAnsi(log);
-            sbyte* pLog = (sbyte*)buf.ToPointer();
-            OutputLogMessage(sev, pLog);
+            OutputLogMessage(sev, (sbyte*)buf.ToPointer());
             Marshal.FreeHGlobal(buf);
         }
     }
