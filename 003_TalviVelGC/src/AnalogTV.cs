@@ -632,8 +632,7 @@ namespace TalviVel.GC
             {
                 // The window handle goes to native code as a raw pointer. It must stay valid while
                 // the time-shift preview runs.
-                void* window = handle.ToPointer();
-                return Module1.startTSPreview(this.mpAnalogTV, window);
+                return Module1.startTSPreview(this.mpAnalogTV, handle.ToPointer());
             }
             return -1;
         }

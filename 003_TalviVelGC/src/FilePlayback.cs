@@ -45,9 +45,8 @@ namespace TalviVel.GC
         {
             if (this.mpFilePlayback != null)
             {
-                void* window = handle.ToPointer();
                 // accelerationType is a raw int, and the handle becomes the video window pointer.
-                return Module1.init(this.mpFilePlayback, accelerationType, window);
+                return Module1.init(this.mpFilePlayback, accelerationType, handle.ToPointer());
             }
             return -1;
         }
@@ -63,8 +62,7 @@ namespace TalviVel.GC
             {
                 // The handle is reinterpreted as a COM IUnknown pointer, so the caller must pass
                 // an interface pointer, not a window handle.
-                IUnknown* unknown = (IUnknown*)handle.ToPointer();
-                return Module1.init(this.mpFilePlayback, unknown);
+                return Module1.init(this.mpFilePlayback, (IUnknown*)handle.ToPointer());
             }
             return -1;
         }
