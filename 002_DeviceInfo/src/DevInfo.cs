@@ -1553,7 +1553,7 @@ namespace DeviceInfo
 
                 for (Int32 i = 0; i < Name.Count; i++)
                 {
-                    TunerCount += (Int32)checkTunerSourceNum(Name[i], Path[i]);
+                    TunerCount += checkTunerSourceNum(Name[i], Path[i]);
                     // TunerIndex maps each digital tuner number to the source filter that supplied
                     // it. It is filled so that TunerIndex.Count always equals the running
                     // TunerCount. For example, if filters 0 and 1 each add one tuner, TunerIndex
@@ -2135,7 +2135,7 @@ namespace DeviceInfo
                                         {
                                             // FM is reported when the tuner's available-mode mask
                                             // includes the FM radio bit.
-                                            AInfo.FM = ((int)Temp & (int)AMTunerModeType.FMRadio) == (int)AMTunerModeType.FMRadio;
+                                            AInfo.FM = (Temp & AMTunerModeType.FMRadio) == AMTunerModeType.FMRadio;
                                         }
                                         tunerobj = null;
                                     }
@@ -2162,8 +2162,8 @@ namespace DeviceInfo
                                         {
                                             // Multi-language means the hardware supports language
                                             // B or language C in addition to the default language.
-                                            AInfo.MultiLanguage = ((int)Temp & (int)TVAudioMode.LangB) == (int)TVAudioMode.LangB
-                                                                   || ((int)Temp & (int)TVAudioMode.LangC) == (int)TVAudioMode.LangC;
+                                            AInfo.MultiLanguage = (Temp & TVAudioMode.LangB) == TVAudioMode.LangB
+                                                                   || (Temp & TVAudioMode.LangC) == TVAudioMode.LangC;
                                         }
                                         tunerobj = null;
                                     }
@@ -2622,7 +2622,7 @@ namespace DeviceInfo
         private Int32 checkTunerSourceType(String Source, String DevicePath)
         {
             String ProviderFilter;
-            Int32 Result = 0;
+            Int32 Result = (Int32)TVSourceType.stUnknow;
             if (Source.Contains("DVBT") | Source.Contains("DVB-T"))
             {
                 Result = (Int32)TVSourceType.stDVBT;
@@ -2706,7 +2706,7 @@ namespace DeviceInfo
                 }
                 else
                 {
-                    Result = 0;
+                    Result = (Int32)TVSourceType.stUnknow;
                     graphBuilder.RemoveFilter(NetworkProvider);
                     NetworkProvider = null;
                     ReceiverPin = null;
@@ -2734,7 +2734,7 @@ namespace DeviceInfo
                 }
                 else
                 {
-                    Result = 0;
+                    Result = (Int32)TVSourceType.stUnknow;
                     graphBuilder.RemoveFilter(NetworkProvider);
                     NetworkProvider = null;
                     ReceiverPin = null;
@@ -2764,7 +2764,7 @@ namespace DeviceInfo
                 }
                 else
                 {
-                    Result = 0;
+                    Result = (Int32)TVSourceType.stUnknow;
                     graphBuilder.RemoveFilter(NetworkProvider);
                     NetworkProvider = null;
                     ReceiverPin = null;
@@ -2792,7 +2792,7 @@ namespace DeviceInfo
                 }
                 else
                 {
-                    Result = 0;
+                    Result = (Int32)TVSourceType.stUnknow;
                     graphBuilder.RemoveFilter(NetworkProvider);
                     NetworkProvider = null;
                     ReceiverPin = null;
