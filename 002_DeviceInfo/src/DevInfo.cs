@@ -855,7 +855,7 @@ namespace DeviceInfo
         /// </summary>
         private Boolean getUnActID()
         {
-            String XMLPath = String.Empty;
+            String FilePath = String.Empty;
             String RegKeyPath = String.Empty;
             if (IntPtr.Size == 8)
             {
@@ -868,13 +868,13 @@ namespace DeviceInfo
             String subKeyPath = "HKEY_LOCAL_MACHINE\\" + RegKeyPath;
             try
             {
-                XMLPath = Microsoft.Win32.Registry.GetValue(subKeyPath, "AppPath", String.Empty).ToString();               
-                XMLPath += "\\UnActDev.res";
+                FilePath = Microsoft.Win32.Registry.GetValue(subKeyPath, "AppPath", String.Empty).ToString();               
+                FilePath += "\\UnActDev.res";
                 Int32 Ver = int.Parse(Microsoft.Win32.Registry.GetValue(subKeyPath, "DevVersion", "0").ToString());
 
-                if (!File.Exists(XMLPath))
+                if (!File.Exists(FilePath))
                     return false;
-                GetIniFile IniRead = new GetIniFile(XMLPath);
+                GetIniFile IniRead = new GetIniFile(FilePath);
                 int DevCount = IniRead.GetIntValue("UnActDev", "Count", 0);
                 // The loop starts at 1 and stops before Count. For example, Count = 3 reads keys
                 // "1" and "2".
@@ -955,28 +955,28 @@ namespace DeviceInfo
         /// </summary>
         private string getTestFilePath()
         {
-            String XMLPath = "";
+            String FilePath = "";
             String RenmelioPath = "";
             try
             {
-                XMLPath = Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders", "AppData", "").ToString();
-                RenmelioPath = XMLPath + "\\Renmelio";
-                XMLPath = RenmelioPath + "\\OEMDevInfo.res";
+                FilePath = Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders", "AppData", "").ToString();
+                RenmelioPath = FilePath + "\\Renmelio";
+                FilePath = RenmelioPath + "\\OEMDevInfo.res";
 
                 if (!Directory.Exists(RenmelioPath))
                 {
                     Directory.CreateDirectory(RenmelioPath);
                 }
 
-                if (!File.Exists(XMLPath))
+                if (!File.Exists(FilePath))
                 {
-                    File.Open(XMLPath, FileMode.Create).Close();
+                    File.Open(FilePath, FileMode.Create).Close();
                 }
             }
             catch
             {
             }
-            return XMLPath;
+            return FilePath;
         }
 
 
@@ -2997,29 +2997,29 @@ namespace DeviceInfo
         /// </summary>
         private String getFilePath()
         {
-            String XMLPath = "";
+            String FilePath = "";
             String RenmelioPath = "";
             try
             {
-                XMLPath = Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders", "AppData", "").ToString();
-                RenmelioPath = XMLPath + "\\Renmelio";
-                XMLPath = RenmelioPath + "\\Device.res";
+                FilePath = Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders", "AppData", "").ToString();
+                RenmelioPath = FilePath + "\\Renmelio";
+                FilePath = RenmelioPath + "\\Device.res";
 
                 if (!Directory.Exists(RenmelioPath))
                 {
                     Directory.CreateDirectory(RenmelioPath);
                 }
 
-                if (!File.Exists(XMLPath))
+                if (!File.Exists(FilePath))
                 {
-                    File.Open(XMLPath, FileMode.Create).Close();
+                    File.Open(FilePath, FileMode.Create).Close();
                 }
             }
             catch
             {
             }      
 
-            return XMLPath;
+            return FilePath;
         }
         /// <summary>
         /// isOEM selects OEMDev.res instead of Device.res. Both files live in the same AppData
@@ -3027,20 +3027,20 @@ namespace DeviceInfo
         /// </summary>
         private string getFilePath(bool isOEM)
         {
-            String XMLPath = "";
+            String FilePath = "";
             String RenmelioPath = "";
             try
             {
-                XMLPath = Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders", "AppData", "").ToString();
-                RenmelioPath = XMLPath + "\\Renmelio";
+                FilePath = Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders", "AppData", "").ToString();
+                RenmelioPath = FilePath + "\\Renmelio";
                 
                 if (isOEM)
                 {
-                    XMLPath = RenmelioPath + "\\OEMDev.res";
+                    FilePath = RenmelioPath + "\\OEMDev.res";
                 }
                 else
                 {
-                    XMLPath = RenmelioPath + "\\Device.res";
+                    FilePath = RenmelioPath + "\\Device.res";
                 }
 
                 if (!Directory.Exists(RenmelioPath))
@@ -3048,15 +3048,15 @@ namespace DeviceInfo
                     Directory.CreateDirectory(RenmelioPath);
                 }
 
-                if (!File.Exists(XMLPath))
+                if (!File.Exists(FilePath))
                 {
-                    File.Open(XMLPath, FileMode.Create).Close();
+                    File.Open(FilePath, FileMode.Create).Close();
                 }
             }
             catch
             {
             }
-            return XMLPath;
+            return FilePath;
         }
 
         /// <summary>
@@ -3153,7 +3153,7 @@ namespace DeviceInfo
         /// </summary>
         private String getOEMPath()
         {
-            String XMLPath = String.Empty;
+            String FilePath = String.Empty;
             String RegKeyPath = String.Empty;
             if (IntPtr.Size == 8)
             {
@@ -3166,14 +3166,14 @@ namespace DeviceInfo
             String subKeyPath = "HKEY_LOCAL_MACHINE\\" + RegKeyPath;
             try
             {
-                XMLPath = Microsoft.Win32.Registry.GetValue(subKeyPath, "AppPath", String.Empty).ToString();
-                XMLPath += "\\OEMDev.res";
+                FilePath = Microsoft.Win32.Registry.GetValue(subKeyPath, "AppPath", String.Empty).ToString();
+                FilePath += "\\OEMDev.res";
             }
             catch
             {
-                XMLPath = String.Empty;
+                FilePath = String.Empty;
             }
-            return XMLPath;
+            return FilePath;
         }
 
         /// <summary>
