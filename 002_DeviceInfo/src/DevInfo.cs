@@ -804,8 +804,6 @@ namespace DeviceInfo
         {
             int total_deviceID = DeviceID.Count;
             int total_devicepath = DevicePath.Count;
-            int total_UnActID = UnActID.Count;
-            int total_OEMID = OEMID.Count;
             int total_OEMDev = bOEMID.Count;
             String CurrentDeviceID = "";
             String CurrentDevicePath = "";
